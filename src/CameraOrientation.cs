@@ -88,12 +88,16 @@ namespace P3GUITest
 
 
         /// <summary>
-        /// The OK button is wired to this handler too. It shows the calibration form again without
-        /// closing this one.
+        /// Shows the calibration form again when this one closes.
         /// </summary>
         private void CameraOrientation_Closed(object sender, System.EventArgs e)
         {
             callCal.Visible = true;
+        }
+
+        private void buttonOK_Click(object sender, System.EventArgs e)
+        {
+            this.Close();
         }
 
         private void InitializeComponent()
@@ -150,7 +154,7 @@ namespace P3GUITest
             this.buttonOK.Size = new System.Drawing.Size(80, 32);
             this.buttonOK.TabIndex = 31;
             this.buttonOK.Text = "OK";
-            this.buttonOK.Click += new System.EventHandler(this.CameraOrientation_Closed);
+            this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
             // 
             // radioY
             // 
