@@ -17,6 +17,10 @@ namespace P3GUITest
         /// </summary>
         int xySel = 0;
         bool bOscMove = false;
+        /// <summary>
+        /// The step of the oscillating move, read from the step box before its thread starts.
+        /// </summary>
+        float oscStep = 0.0f;
 
         protected Calibration		callCal = null;
         protected P3api api = null;
@@ -88,10 +92,12 @@ namespace P3GUITest
 
 
         /// <summary>
-        /// Shows the calibration form again when this one closes.
+        /// Shows the calibration form again when this one closes. A running oscillation is
+        /// stopped, so its thread brings the stage back and ends.
         /// </summary>
         private void CameraOrientation_Closed(object sender, System.EventArgs e)
         {
+            bOscMove = false;
             callCal.Visible = true;
         }
 
@@ -342,25 +348,42 @@ namespace P3GUITest
             if (!api.hardware.ThreadRunning())
             {
 
-                // mult only sets the direction. Step text that is not a number makes
-                // Convert.ToSingle throw before any move is sent.
+                // mult only sets the direction. Step text that is not a number is refused with a
+                // message before any move is sent.
+                float xStep, yStep;
+                if (!StepIsNumber(xDelta, out xStep) || !StepIsNumber(yDelta, out yStep))
+                    return;
+
                 float xNew = ((float)
                             mult *       // (Inc or Dec)
-                            Convert.ToSingle(xDelta));                // (X or Y delta)
+                            xStep);                // (X or Y delta)
 
 
                 float yNew = ((float)
                             mult *       // (Inc or Dec)
-                            Convert.ToSingle(yDelta));                // (X or Y delta)
+                            yStep);                // (X or Y delta)
 
                 string	errStr2=null;
                 api.hardware.MoveStageRel(stageMoveType.stageMove, xNew, yNew,
                     null, ref errStr2);
+                if (!String.IsNullOrEmpty(errStr2))
+                    MessageBox.Show(errStr2, "Stage Move", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 UpdateStagePosition();
 
             }
 
+        }
+
+        /// <summary>
+        /// Reads a step in microns. Text that is not a number gets a message and false.
+        /// </summary>
+        private bool StepIsNumber(string text, out float step)
+        {
+            if (Single.TryParse(text, out step))
+                return true;
+            MessageBox.Show("The step must be a number of microns.", "Step", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return false;
         }
 
         /// <summary>
@@ -396,7 +419,7 @@ namespace P3GUITest
         private void buttonRMove_Click(object sender, System.EventArgs e)
         {
             // Turning oscillation off only clears the flag. The running thread still finishes its
-            // return move on its own.
+            // return move on its own, and a new start waits for that.
             if(bOscMove)
             {
                 buttonRMove.Text = "Osc Move";
@@ -404,6 +427,12 @@ namespace P3GUITest
             }
             else
             {
+                // The thread can't read the step box, so the step is read here.
+                if (!StepIsNumber(textStageStep.Text, out oscStep))
+                    return;
+                Thread last = moveThread;
+                if (last != null)
+                    last.Join();
                 buttonRMove.Text = "Stop Osc";
                 bOscMove = true;
 
@@ -422,7 +451,7 @@ namespace P3GUITest
 
             string errStr=null;
             // start by backing off one step
-            float	stepSize = Convert.ToSingle(textStageStep.Text);
+            float	stepSize = oscStep;
             // 0 selects X and 1 selects Y, so exactly one of xStep or yStep is 1 and the other
             // stays 0.
             float	xStep = (xySel == 0) ? 1.0f : 0.0f;

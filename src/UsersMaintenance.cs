@@ -121,6 +121,12 @@ namespace P3GUITest
 					if(UserInfoChanged)
 					{
 						this.buttonUsUpdateUser_Click(null/*fake object*/, null/*EventArgs, not used*/);
+						// still changed when the update was refused, so stay open to mend it:
+						if(UserInfoChanged)
+						{
+							e.Cancel=true;
+							return;
+						}
 					}
 					// save user setup information:
 					if(UserMainChanged || UserListChanged)
@@ -666,6 +672,7 @@ namespace P3GUITest
 
 		private void checkedListBoxUsers_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			int picked=this.checkedListBoxUsers.SelectedIndex;
 			// see if there are pending changes for the current user:
 			if(this.UserInfoChanged)
 			{
@@ -675,10 +682,19 @@ namespace P3GUITest
 				// update information if yes:
 				if(res==DialogResult.Yes)
 				{
-					UpdateCurrentUser();
+					if(!UpdateCurrentUser())
+					{
+						// refused: keep the edits and the user being edited, without asking again
+						this.UserInfoChanged=false;
+						this.checkedListBoxUsers.SelectedIndex=this.CurrentSelectedUser;
+						this.UserInfoChanged=true;
+						return;
+					}
 					RefreshUserList();
 					// enable save user list
 					this.UserListChanged=true;
+					// the refresh selects the saved user again, so go on to the one picked:
+					this.checkedListBoxUsers.SelectedIndex=picked;
 				}
 			}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
@@ -141,6 +142,45 @@ namespace P3GUITest.Tests
 			Ui.Click(co, "buttonOK");
 			Assert.True(co.IsDisposed);
 			Assert.True(cal.Visible);
+		}
+
+		[Fact]
+		public void StepThatIsNoNumberIsRefusedBeforeAnyMove()
+		{
+			OpenCalibration("buttonCameraOrientation");
+			CameraOrientation co = Ui.Open<CameraOrientation>();
+			Ui.Get<TextBox>(co, "textStageStep").Text = "abc";
+			List<string> boxes = Ui.Answer(DialogResult.OK, DialogResult.OK);
+			Ui.Click(co, "stageXinc");
+			Ui.Click(co, "buttonRMove");
+			Assert.Equal(new[] { "Step", "Step" }, boxes);
+			Assert.Equal("0.00", Ui.Get<TextBox>(co, "textXposition").Text);
+			Assert.Null(Ui.Get<Thread>(co, "moveThread"));
+		}
+
+		[Fact]
+		public void OscillationRestartedAtOnceSwingsAloneAndClosingEndsIt()
+		{
+			OpenCalibration("buttonCameraOrientation");
+			CameraOrientation co = Ui.Open<CameraOrientation>();
+			Ui.Click(co, "buttonRMove");
+			Thread.Sleep(250);
+			Ui.Click(co, "buttonRMove");
+			Ui.Click(co, "buttonRMove");
+			// One thread keeps the stage a step either side of the start; two would add up.
+			float x = 0, y = 0;
+			for (int i = 0; i < 5; i++)
+			{
+				Thread.Sleep(150);
+				api.hardware.GetCurrentStagePositionEx(ref x, ref y, true, true);
+				Assert.Equal(500.0f, Math.Abs(x));
+			}
+
+			co.Close();
+			for (int i = 0; i < 50 && Ui.Get<Thread>(co, "moveThread") != null; i++)
+				Thread.Sleep(100);
+			api.hardware.GetCurrentStagePositionEx(ref x, ref y, true, true);
+			Assert.Equal(0.0f, x);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -27,6 +28,30 @@ namespace P3GUITest.Tests
 				if (f is T)
 					return (T)f;
 			return null;
+		}
+
+		// Answers the message boxes that come next, in turn, and gives their captions.
+		public static List<string> Answer(params DialogResult[] answers)
+		{
+			List<string> captions = new List<string>();
+			Form last = null;
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f.Modal && f != last && captions.Count < answers.Length)
+					{
+						last = f;
+						captions.Add(f.Text);
+						f.DialogResult = answers[captions.Count - 1];
+						break;
+					}
+				if (captions.Count == answers.Length)
+					timer.Stop();
+			};
+			timer.Start();
+			return captions;
 		}
 
 		// Disposing asks nothing, where closing a form with unsaved changes would.

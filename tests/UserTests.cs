@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -79,6 +80,39 @@ namespace P3GUITest.Tests
 			Assert.Equal(IDType.Operator, type);
 			Assert.Equal(UserStatus.OK, saved.CheckUser(Users.AdminID, Users.AdminID, ref type));
 			Assert.Equal(IDType.Administrator, type);
+		}
+
+		[Fact]
+		public void PendingEditsAreSavedBeforeMovingOnAndKeptWhenRefused()
+		{
+			Form1 main = new Form1(IDType.Administrator);
+			main.Show();
+			Ui.Get<MenuItem>(main, "menuItemUserMaintenance").PerformClick();
+			UsersMaintenance dlg = Ui.Open<UsersMaintenance>();
+			CheckedListBox list = Ui.Get<CheckedListBox>(dlg, "checkedListBoxUsers");
+			TextBox id = Ui.Get<TextBox>(dlg, "textBoxUsID");
+			Ui.Click(dlg, "buttonAddNew");
+			id.Text = "";
+
+			// Yes to saving, then OK to the refusal: the edit and the user being edited stay.
+			List<string> boxes = Ui.Answer(DialogResult.Yes, DialogResult.OK);
+			list.SelectedIndex = 0;
+			Assert.Equal(new[] { "Save Changes?", "No User ID" }, boxes);
+			Assert.Equal(1, list.SelectedIndex);
+			Assert.Equal("", id.Text);
+
+			boxes = Ui.Answer(DialogResult.Yes, DialogResult.OK);
+			dlg.Close();
+			Assert.Equal(new[] { "Save Changes?", "No User ID" }, boxes);
+			Assert.False(dlg.IsDisposed);
+
+			id.Text = "carol";
+			boxes = Ui.Answer(DialogResult.Yes);
+			list.SelectedIndex = 0;
+			Assert.Single(boxes);
+			Assert.StartsWith("carol ", Row(list, 1));
+			Assert.Equal(0, list.SelectedIndex);
+			Assert.Equal(Users.AdminID, id.Text);
 		}
 
 		[Fact]
