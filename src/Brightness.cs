@@ -511,7 +511,7 @@ namespace P3GUITest
 					// ratio, so the operator can re-measure until the reading settles.
 					secondBrightness = curBrightness;
 
-					bright = (float) (secondBrightness / firstBrightness);
+					bright = secondBrightness / firstBrightness;
 
 					brightnessData[currentObj] = bright;
 			   }
@@ -533,7 +533,7 @@ namespace P3GUITest
 			   {
 					secondBrightness = curBrightness;
 
-					bright = (float) (secondBrightness / firstBrightness);
+					bright = secondBrightness / firstBrightness;
 
 					// Slot 7 holds the 1.5X lens magnifier factor.
 					brightnessData[7] = bright;
@@ -567,7 +567,7 @@ namespace P3GUITest
 			   {
 					secondBrightness = curBrightness;
 
-					bright = (float) (secondBrightness / firstBrightness);
+					bright = secondBrightness / firstBrightness;
 
 					if (radioBottom.Checked)
 					   brightnessData[8] = 1.0F;

@@ -354,14 +354,14 @@ namespace P3GUITest
                 if (!StepIsNumber(xDelta, out xStep) || !StepIsNumber(yDelta, out yStep))
                     return;
 
-                float xNew = ((float)
+                float xNew =
                             mult *       // (Inc or Dec)
-                            xStep);                // (X or Y delta)
+                            xStep;                // (X or Y delta)
 
 
-                float yNew = ((float)
+                float yNew =
                             mult *       // (Inc or Dec)
-                            yStep);                // (X or Y delta)
+                            yStep;                // (X or Y delta)
 
                 string	errStr2=null;
                 api.hardware.MoveStageRel(stageMoveType.stageMove, xNew, yNew,
