@@ -470,7 +470,6 @@ namespace P3GUITest
 			}
 			catch (System.Exception exc)
 			{
-				string string1 = exc.Message;
 				throw exc;
 			}
 		}
