@@ -6,7 +6,7 @@ namespace P3GUITest
     public enum UserStatus
     {
         UserNotFound = 0,
-        InvalildPassword = 1,
+        InvalidPassword = 1,
         OK = 2
     };
 

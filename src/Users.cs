@@ -163,7 +163,7 @@ namespace P3GUITest
 				if (ui.ID == id)
 				{
 					if (ui.Password != GetUserPassword(id + password))
-						return UserStatus.InvalildPassword;
+						return UserStatus.InvalidPassword;
 					type = ui.Type;
 					return UserStatus.OK;
 				}
