@@ -18,7 +18,7 @@ namespace P3GUITest
 		private System.Windows.Forms.Label label9;
 		private System.Windows.Forms.Label label8;
 		private System.Windows.Forms.Button buttonRemoveUser;
-		private System. Windows. Forms. CheckedListBox checkedListBoxUsers;
+		private System.Windows.Forms.CheckedListBox checkedListBoxUsers;
 		private System.Windows.Forms.Label uslabel6;
 		private System.Windows.Forms.Label uslabel5;
 		private System.Windows.Forms.Label uslabel4;
@@ -38,7 +38,7 @@ namespace P3GUITest
 		private System.Windows.Forms.ToolTip toolTip1;
 		private System.Windows.Forms.CheckBox checkBoxGuestLogin;
 		private System.ComponentModel.IContainer components;
-		// members for copmuting changes:
+		// members for computing changes:
 		private Users		xtUsers;
 		private ArrayList	users;
 		protected bool	_UserInfoChanged=false;
